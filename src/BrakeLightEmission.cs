@@ -41,7 +41,7 @@ public class BrakeLightEmission : MonoBehaviour
         }
       
         // Else, if the brakes are on and the car has stopped braking...
-        else if (brakesOn)
+        else if (brakesOn && carController._brakeInput < 0.1f)
         {
             // Turn the lights off
             brakesOn = false;

@@ -155,7 +155,7 @@ public class LevelManager : MonoBehaviour
             }
             else
             {
-                levelsCompleted = Mathf.Clamp(levelsCompleted + 1, levelsCompleted, levels.Length);
+                levelsCompleted = Mathf.Clamp(levelsCompleted + 1, levelsCompleted, levels.Length - 1);
                 currentLevel = levelsCompleted;
             }
 

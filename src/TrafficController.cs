@@ -42,7 +42,7 @@ public class TrafficController : MonoBehaviour {
         player.position = new Vector3(player.position.x, player.position.y, -boundary.z + Mathf.Sign(boundary.z) * 20f);
         for (int i = 0; i <= cars.Length - 1; i++) {
             int lane = Random.Range(0, lanes.Length);
-            float z = playerPos.z - cars[i].transform.position.z;
+            float z = cars[i].transform.position.z - playerPos.z;
             z += -boundary.z + Mathf.Sign(boundary.z) * 20f;
             cars[i].transform.position = new Vector3(lanes[lane].position.x, cars[i].transform.position.y, z);
         }
