@@ -28,7 +28,7 @@ public class CameraTests : SceneTest
     public void TransmissionLightsShowTheGear()
     {
         Load(Stage1);
-        LevelManager.Instance.levelButtonParent.GetComponentsInChildren<LevelButton>()[0].OpenLevel();
+        Buttons[0].OpenLevel();
         var lights = Find<TransmissionLights>();
         lights.OnGearChange(1f);
         Assert.Equal(lights.colorOff, lights.drive.color);

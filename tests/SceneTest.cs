@@ -39,6 +39,8 @@ public abstract class SceneTest
 
     protected static GameObject Player => GameObject.FindWithTag("Player");
 
+    protected static LevelButton[] Buttons => LevelManager.Instance.levelButtonParent.GetComponentsInChildren<LevelButton>();
+
     protected static bool Playing(string sound) => AudioManager.Instance.sounds.First(s => s.name == sound).source.isPlaying;
 
     protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"expected {expected}, got {actual}");

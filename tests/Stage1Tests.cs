@@ -6,7 +6,6 @@ using Xunit;
 public class Stage1Tests : SceneTest
 {
     static LevelManager Levels => LevelManager.Instance;
-    static LevelButton[] Buttons => Levels.levelButtonParent.GetComponentsInChildren<LevelButton>();
     static RCC_CarControllerV3 Car => Player.GetComponent<RCC_CarControllerV3>();
 
     static void StartStage(int progress)

@@ -35,26 +35,22 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = root.CopyTree(parent, map);
             place?.Invoke(copy.transform);
+            Object Mapped(Object o) => o is not null && map.TryGetValue(o, out Object m) ? m : o;
             foreach (Component c in map.Values.OfType<Component>())
-            {
                 for (Type type = c.GetType(); type != typeof(Component); type = type.BaseType)
-                {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         object value = field.GetValue(c);
-                        if (value is Object o && map.TryGetValue(o, out Object mapped))
-                            field.SetValue(c, mapped);
+                        if (value is Object o)
+                            field.SetValue(c, Mapped(o));
                         else if (value is Object[] array)
                         {
                             var remapped = (Object[])array.Clone();
                             for (int i = 0; i < remapped.Length; i++)
-                                if (remapped[i] is Object item && map.TryGetValue(item, out Object m))
-                                    remapped[i] = m;
+                                remapped[i] = Mapped(remapped[i]);
                             field.SetValue(c, remapped);
                         }
                     }
-                }
-            }
             Engine.WakeAll();
             return (T)map[original];
         }
