@@ -164,14 +164,15 @@ public static class Scenes
         return car;
     }
 
-    // A route of 15 points, 10 units apart. Its start is child 0 and its end child 1.
+    // A route of 15 points, 10 units apart and climbing 0.5 a point. Its start is child 0 and its
+    // end child 1.
     static GameObject Level(string name, float x)
     {
         GameObject level = Obj(name);
         level.AddComponent<LevelGizmos>();
         var route = level.AddComponent<LineRenderer>();
         route.positionCount = 15;
-        route.SetPositions(Enumerable.Range(0, 15).Select(i => new Vector3(x, 0f, i * 10f)).ToArray());
+        route.SetPositions(Enumerable.Range(0, 15).Select(i => new Vector3(x, i * 0.5f, i * 10f)).ToArray());
         Obj("Start", level.transform).transform.position = new Vector3(x, 0f, 0f);
         GameObject end = Obj("End", level.transform);
         end.transform.position = new Vector3(x, 0f, 150f);

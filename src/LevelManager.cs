@@ -95,8 +95,8 @@ public class LevelManager : MonoBehaviour
             waypoints[i] = lineRenderer[currentLevel].GetPosition(i * waypointInterval);
         }
 
-        // The marker's current y is added on top of the line point's own height.
-        waypt.transform.position = waypoints[currentWaypoint] + (waypt.transform.position.y * Vector3.up);
+        // The marker sits 1 unit above the line point, as in NextWaypoint.
+        waypt.transform.position = waypoints[currentWaypoint] + 1 * Vector3.up;
         waypt.SetActive(true);
     }
 
@@ -311,8 +311,8 @@ public class LevelManager : MonoBehaviour
 
                 levelsCompleted += 1;
                 levelsCompleted = Mathf.Clamp(levelsCompleted, 0, levels.Length - 1);
-                currentLevel = levelsCompleted;
                 isComplete[currentLevel] = true;
+                currentLevel = levelsCompleted;
 
                 UpdateLevelData();
 
@@ -338,6 +338,7 @@ public class LevelManager : MonoBehaviour
 
     public void LevelFail()
     {
+        canDamage = false;
         AudioManager.Instance.Play("Crash");
         // The delay lets the crash sound start before time and audio are paused.
         Settings.Instance.Invoke("Pause", 0.5f);
@@ -368,6 +369,7 @@ public class LevelManager : MonoBehaviour
         for (int i = 0; i < levels.Length; i++)
         {
             levels[i].SetActive(i == currentLevel);
+            end[i].gameObject.SetActive(false);
             isComplete[currentLevel] = false;
         }
 
@@ -387,7 +389,7 @@ public class LevelManager : MonoBehaviour
 
     /// <summary>
     /// Crashes are ignored outside a run. canDamage is set by GoToLevel and cleared by
-    /// LevelComplete.
+    /// LevelComplete and LevelFail.
     /// </summary>
     public void TakeDamage()
     {

@@ -44,7 +44,7 @@ public class LookSideways : MonoBehaviour {
 	}
 
 
-	void FixedUpdate () {
+	void Update () {
 	
 		//Look Sideways For Camera
 		LookSidePC ();

@@ -39,6 +39,7 @@ public class SnapshotCamera : MonoBehaviour
         }
         else
         {
+            snapCam.targetTexture.Release();
             snapCam.targetTexture.width = resWidth;
             snapCam.targetTexture.height = resHeight;
         }
@@ -54,6 +55,7 @@ public class SnapshotCamera : MonoBehaviour
         // ReadPixels copies from RenderTexture.active, so that must be set just before. The read
         // rectangle must fit the snapshot texture.
         snapshot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0, false);
+        snapshot.Apply();
 
         // encode image to byte array
         byte[] bytes = snapshot.EncodeToPNG();

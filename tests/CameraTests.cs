@@ -55,7 +55,9 @@ public class CameraTests : SceneTest
         Assert.False(look.lookSidewaysGUI.interactable);
 
         rccCamera.cameraMode = RCC_Camera.CameraMode.FPS;
-        Press(KeyCode.RightArrow);
+        // A frame at a high frame rate, too short for a physics step.
+        Input.PressKey(KeyCode.RightArrow);
+        Engine.RunFrames(1, 0.001f);
         Assert.Equal(30f, pivot.localRotation.eulerAngles.y, 2);
         Press(KeyCode.LeftArrow);
         Assert.Equal(330f, pivot.localRotation.eulerAngles.y, 2);

@@ -44,6 +44,7 @@ public class CaptureTests : SceneTest
         Assert.Equal(size, PngSize(Assert.Single(Directory.GetFiles(folder, $"Snap_{size.Item1}x{size.Item2}_*.png"))));
         Texture2D picture = game.screenshotImage.sprite.texture;
         Assert.Equal(size, (picture.width, picture.height));
+        Assert.Equal(new byte[] { 127, 153, 178 }, picture.shownPixels[..3]);
         Assert.Equal(Color.white, game.screenshotImage.color);
         Assert.True(game.screenshotGUI.activeSelf);
         Assert.False(game.snapCam.gameObject.activeSelf);

@@ -175,11 +175,12 @@ public class Stage1Tests : SceneTest
     {
         StartStage(0);
         Open(0);
-        Enter(Levels.waypt, Player);
+        CollectWaypoints();
         Player.transform.position = new Vector3(7f, 0f, 70f);
         Levels.RestartLevel();
         Near(Levels.levels[0].transform.GetChild(0).position + new Vector3(0f, Levels.startHeight, 0f), Player.transform.position);
-        Assert.Equal(0f, Levels.waypt.transform.position.z);
+        Near(new Vector3(0f, 1f, 0f), Levels.waypt.transform.position);
+        Assert.False(Levels.levels[0].transform.GetChild(1).gameObject.activeSelf);
 
         Crash();
         Seconds(1f);

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's (Unity's) rendering types. There is no renderer here: a camera
 // fills its target texture with one plain colour, textures hold plain pixels that encode to real
-// PNG files, and gizmos are remembered in the order they are drawn.
+// PNG files and are shown once applied, and gizmos are remembered in the order they are drawn.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
@@ -35,6 +35,8 @@ namespace UnityEngine
         internal Color color;
 
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+
+        public void Release() => color = default;
     }
 
     public enum TextureFormat { RGB24 }
@@ -44,13 +46,18 @@ namespace UnityEngine
         readonly byte[] pixels;
         public int width { get; }
         public int height { get; }
+        // What a renderer would show: blank until Apply uploads the pixels.
+        public byte[] shownPixels { get; private set; }
 
         public Texture2D(int width, int height, TextureFormat textureFormat = TextureFormat.RGB24, bool mipChain = false)
         {
             this.width = width;
             this.height = height;
             pixels = new byte[width * height * 3];
+            shownPixels = new byte[pixels.Length];
         }
+
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) => shownPixels = (byte[])pixels.Clone();
 
         // Copies the rectangle of RenderTexture.active that lies inside both textures.
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
