@@ -20,6 +20,8 @@ public class Stage1Tests : SceneTest
         Engine.RunFrames();
     }
 
+    static GameObject End(int level) => Levels.levels[level].transform.GetChild(1).gameObject;
+
     static void Enter(GameObject trigger, GameObject other) => trigger.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
 
     static void CollectWaypoints()
@@ -31,7 +33,7 @@ public class Stage1Tests : SceneTest
     static void Finish(int level)
     {
         CollectWaypoints();
-        Enter(Levels.levels[level].transform.GetChild(1).gameObject, Player);
+        Enter(End(level), Player);
     }
 
     static void Crash(string tag = "Untagged") => Player.SendMessage("OnCollisionEnter", new Collision(new GameObject("Wall") { tag = tag }));
@@ -97,10 +99,10 @@ public class Stage1Tests : SceneTest
 
         Enter(Levels.waypt, Player);
         Assert.Equal("2/2", Levels.coinText.text);
-        Assert.False(Levels.levels[0].transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(End(0).activeSelf);
 
         Enter(Levels.waypt, Player);
-        Assert.True(Levels.levels[0].transform.GetChild(1).gameObject.activeSelf);
+        Assert.True(End(0).activeSelf);
         Assert.False(Levels.waypt.activeSelf);
     }
 
@@ -180,7 +182,7 @@ public class Stage1Tests : SceneTest
         Levels.RestartLevel();
         Near(Levels.levels[0].transform.GetChild(0).position + new Vector3(0f, Levels.startHeight, 0f), Player.transform.position);
         Near(new Vector3(0f, 1f, 0f), Levels.waypt.transform.position);
-        Assert.False(Levels.levels[0].transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(End(0).activeSelf);
 
         Crash();
         Seconds(1f);
