@@ -252,7 +252,7 @@ public class LevelManager : MonoBehaviour
     /// Lifts the car startHeight above the start point and resumes time. It then zeroes the
     /// velocity so momentum from the previous run is not kept.
     /// </summary>
-    private void SetPlayerPositon()
+    private void SetPlayerPosition()
     {
         player.position = start[currentLevel].position + new Vector3(0, startHeight, 0);
         player.rotation = start[currentLevel].rotation;
@@ -263,9 +263,9 @@ public class LevelManager : MonoBehaviour
         player.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
     }
 
-    public void PlayerControls(bool boolean)
+    public void PlayerControls(bool canControl)
     {
-        playerController.canControl = boolean;
+        playerController.canControl = canControl;
     }
 
     public void UpdateLevelText()
@@ -373,7 +373,7 @@ public class LevelManager : MonoBehaviour
             isComplete[currentLevel] = false;
         }
 
-        SetPlayerPositon();
+        SetPlayerPosition();
 
         waypointsSet = true;
         currentWaypoint = 0;

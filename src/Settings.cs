@@ -47,10 +47,10 @@ public class Settings : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {  
-        IntializeGraphicsQuality();
+        InitializeGraphicsQuality();
     }
 
-    private void IntializeGraphicsQuality()
+    private void InitializeGraphicsQuality()
     {
         qualityNames = QualitySettings.names;
         // The saved index must stay below QualitySettings.names.Length, or the label lookup
