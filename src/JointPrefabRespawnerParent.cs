@@ -11,8 +11,7 @@ public class JointPrefabRespawnerParent : MonoBehaviour
     /// </summary>
     public void Respawn(int i, Vector3 pos, Quaternion rot)
     {
-        JointPrefabRespawner instance;
-        instance = Instantiate<JointPrefabRespawner>(spawnPrefabs[i], pos, rot);
+        JointPrefabRespawner instance = Instantiate(spawnPrefabs[i], pos, rot);
 
         instance.transform.parent = container;
         // Set so the new instance can respawn again without looking up the tag.

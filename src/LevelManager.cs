@@ -88,7 +88,7 @@ public class LevelManager : MonoBehaviour
         // remainder. With 23 positions and an interval of 5 this gives 4 waypoints, at positions
         // 0, 5, 10 and 15. The line needs at least waypointInterval positions, or the array is
         // empty and waypoints[currentWaypoint] is out of range.
-        waypoints = new Vector3[Mathf.RoundToInt(Mathf.Floor(lineRenderer[currentLevel].positionCount / waypointInterval))];
+        waypoints = new Vector3[lineRenderer[currentLevel].positionCount / waypointInterval];
 
         for (int i = 0; i <= waypoints.Length - 1; i++)
         {
@@ -125,7 +125,7 @@ public class LevelManager : MonoBehaviour
         {
             // The total is Length - 1 because the last index is reached after Length - 1 advances.
             // With 4 waypoints the counter ends at 3/3.
-            coinText.text = string.Empty + collectedWaypoints + "/" + (waypoints.Length - 1) + string.Empty;
+            coinText.text = collectedWaypoints + "/" + (waypoints.Length - 1);
         }
 
         if(waypointPanel != null)
@@ -208,7 +208,7 @@ public class LevelManager : MonoBehaviour
         {
             if(i != 0)
             {
-                levelUnlocked[i] = (i <= levelsCompleted) ? true : false;
+                levelUnlocked[i] = i <= levelsCompleted;
             }
             else
             {
@@ -222,12 +222,11 @@ public class LevelManager : MonoBehaviour
             levels[i].SetActive(i == currentLevel);
 
             Sprite _sprite = (levelUnlocked[i]) ? unLocked : locked;
-            bool _interact = (levelUnlocked[i]) ? true : false;
 
             // Buttons are instantiated only here. UpdateLevelData only refreshes them, so this
             // method must run once.
             levelButtons[i] = Instantiate(levelButtonPrefab, levelButtonParent.transform);
-            levelButtons[i].SetLevelButton(i , _sprite, _interact);
+            levelButtons[i].SetLevelButton(i , _sprite, levelUnlocked[i]);
         }
     }
 
@@ -237,13 +236,12 @@ public class LevelManager : MonoBehaviour
         {
             // Level 0 has no special case here. It stays unlocked whenever levelsCompleted is 0 or
             // more.
-            levelUnlocked[i] = (i <= levelsCompleted) ? true : false;
+            levelUnlocked[i] = i <= levelsCompleted;
             levels[i].SetActive(i == currentLevel);
 
             Sprite _sprite = (levelUnlocked[i]) ? unLocked : locked;
-            bool _interact = (levelUnlocked[i]) ? true : false;
                
-            levelButtons[i].SetLevelButton(i, _sprite, _interact);
+            levelButtons[i].SetLevelButton(i, _sprite, levelUnlocked[i]);
         }
     }
 

@@ -30,7 +30,7 @@ public class Stage2Manager : MonoBehaviour
 
         AudioManager.Instance.Play("Crash");
 
-        scoreText.text = string.Empty + score + string.Empty;
+        scoreText.text = score.ToString();
         levelCompleteGUI.SetActive(true);
 
         // The score is reset only after it is written to the result text, so that text shows the
@@ -48,7 +48,7 @@ public class Stage2Manager : MonoBehaviour
         if(scoreDisplay && scoreDisplayText && gameplayScore)
         {
             scoreDisplayText.text = "OVERTAKE " + overtakeScore + "+";
-            gameplayScore.text = string.Empty + score + string.Empty;
+            gameplayScore.text = score.ToString();
 
             scoreDisplay.gameObject.SetActive(true);
             scoreDisplay.Play("WaypointTxt");
