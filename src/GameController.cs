@@ -60,7 +60,7 @@ public class GameController : MonoBehaviour
         screenshotGUI.SetActive(true);
         snapCam.gameObject.SetActive(true);
         screenshotImage.sprite = null;
-        screenshotImage.color = Color.white * 0f;
+        screenshotImage.color = Color.clear;
 
         snapCam.TakeSnapshot(screenshotImage, superSize);
 

@@ -258,7 +258,7 @@ public class LevelManager : MonoBehaviour
         PlayerControls(true);
         Settings.Instance.Resume();
 
-        player.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+        player.GetComponent<Rigidbody>().velocity = Vector3.zero;
     }
 
     public void PlayerControls(bool canControl)

@@ -159,7 +159,7 @@ public class LookSideways : MonoBehaviour {
         if (anim)
             anim.SetTrigger("LookReset");
         else
-		    cameraTransform.localRotation = Quaternion.Euler (0f, 0f, 0f);
+		    cameraTransform.localRotation = Quaternion.identity;
 		
 	}
 }

@@ -37,7 +37,7 @@ public class TrafficCar : MonoBehaviour
 	void  MoveCar ()
 	{
 		// speed is in km/h; 5/18 converts to m/s, e.g. 72 km/h moves 20 m/s.
-		transform.Translate(new Vector3(0f,0f,1f) * speed * 5/18 * Time.deltaTime);
+		transform.Translate(Vector3.forward * speed * 5/18 * Time.deltaTime);
 		for (int i = 0; i <= wheels.Length - 1; i++) {
 			// Turns each wheel by speed degrees per frame, so spin depends on frame rate.
 			wheels[i].Rotate(new Vector3(speed,0f,0f));

@@ -52,8 +52,8 @@ public class TrafficController : MonoBehaviour {
         player.position = new Vector3(lanes[lane].position.x, startHeight, 0f);
         // Velocity is zeroed before the respawn loop, so Respawn's sign is 1 and every car lands
         // ahead on +z.
-        player.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 0f);
-        player.eulerAngles = new Vector3(0f, 0f, 0f);
+        player.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        player.eulerAngles = Vector3.zero;
         for (int i = 0; i <= cars.Length - 1; i++) {
             Respawn(cars[i].transform);
         }

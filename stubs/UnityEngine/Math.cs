@@ -17,7 +17,9 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
+        public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
+        public static Vector3 forward => new Vector3(0f, 0f, 1f);
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
@@ -81,6 +83,7 @@ namespace UnityEngine
         public static Color red => new Color(1f, 0f, 0f);
         public static Color green => new Color(0f, 1f, 0f);
         public static Color magenta => new Color(1f, 0f, 1f);
+        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
     }
