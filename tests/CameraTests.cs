@@ -56,8 +56,7 @@ public class CameraTests : SceneTest
 
         rccCamera.cameraMode = RCC_Camera.CameraMode.FPS;
         // A frame at a high frame rate, too short for a physics step.
-        Input.PressKey(KeyCode.RightArrow);
-        Engine.RunFrames(1, 0.001f);
+        Press(KeyCode.RightArrow, 0.001f);
         Assert.Equal(30f, pivot.localRotation.eulerAngles.y, 2);
         Press(KeyCode.LeftArrow);
         Assert.Equal(330f, pivot.localRotation.eulerAngles.y, 2);

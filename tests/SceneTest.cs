@@ -29,10 +29,10 @@ public abstract class SceneTest
 
     protected static void Seconds(float seconds) => Engine.RunFrames(Mathf.RoundToInt(seconds * 60f));
 
-    protected static void Press(KeyCode key)
+    protected static void Press(KeyCode key, float frameSeconds = 1f / 60f)
     {
         Input.PressKey(key);
-        Engine.RunFrames();
+        Engine.RunFrames(1, frameSeconds);
     }
 
     protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
